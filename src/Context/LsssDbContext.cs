@@ -15,6 +15,8 @@ using System.Threading.Tasks;
 
 namespace GALMEZA.LSSS.Database.Context
 {
+    using MySql.EntityFrameworkCore.Extensions;
+
     /// <summary>
     /// LSSS database context
     /// </summary>
@@ -242,7 +244,7 @@ namespace GALMEZA.LSSS.Database.Context
             }
 
             //create new model
-            LsssModel model = new LsssModel(name, rotationType, debounceTime, comments, id: GetIndexValue<LsssModel>(true));
+            LsssModel model = new LsssModel(name, rotationType, debounceTime, comments, newModelId: GetIndexValue<LsssModel>(true));
 
             //add to db context
             if (conditions.AddToDbContext)
@@ -466,7 +468,7 @@ namespace GALMEZA.LSSS.Database.Context
             }
 
             //create user
-            LsssUser user = new LsssUser(name, password, level, id: GetIndexValue<LsssUser>(true));
+            LsssUser user = new LsssUser(name, password, level, newUserId: GetIndexValue<LsssUser>(true));
 
             //add to context
             if (conditions.AddToDbContext)
@@ -719,7 +721,7 @@ namespace GALMEZA.LSSS.Database.Context
 
             // The run gets its id before the position results are created, because each position
             // result copies testRun.Id as its foreign key.
-            LsssTestRun testRun = new LsssTestRun(initialData, id: GetIndexValue<LsssTestRun>(true));
+            LsssTestRun testRun = new LsssTestRun(initialData, newTestRunId: GetIndexValue<LsssTestRun>(true));
 
             //add 
             if (positionsToAdd != null)
@@ -1032,7 +1034,7 @@ namespace GALMEZA.LSSS.Database.Context
 
             // Sets both the foreign key and the navigation, so the relationship is consistent
             // before the run is saved. testRun.Id is already valid because it came from the index.
-            LsssPositionResult positionResult = new LsssPositionResult(testRun.Id, position, id: GetIndexValue<LsssPositionResult>(true))
+            LsssPositionResult positionResult = new LsssPositionResult(testRun.Id, position, newPositionResultId: GetIndexValue<LsssPositionResult>(true))
             {
                 TestRun = testRun
             };
@@ -1255,7 +1257,7 @@ namespace GALMEZA.LSSS.Database.Context
             // The event is linked both by id and by navigation, and added to the parent's Events.
             // Adding two Fail events with the same activations breaks the unique index at save
             // time.
-            LsssPositionResultEvent positionResultEvent = new LsssPositionResultEvent(positionResult.Id, type, datetime, activations, id: GetIndexValue<LsssPositionResultEvent>(true))
+            LsssPositionResultEvent positionResultEvent = new LsssPositionResultEvent(positionResult.Id, type, datetime, activations, newPositionResultEventId: GetIndexValue<LsssPositionResultEvent>(true))
             {
                 PositionResult = positionResult
             };
@@ -1287,7 +1289,7 @@ namespace GALMEZA.LSSS.Database.Context
 
             // Only the foreign key is set. A loaded LsssPositionResult does not see this event in
             // its Events until EF fixes up the relation or reloads it.
-            LsssPositionResultEvent positionResultEvent = new LsssPositionResultEvent(positionResultId, type, datetime, activations, id: GetIndexValue<LsssPositionResultEvent>(true));
+            LsssPositionResultEvent positionResultEvent = new LsssPositionResultEvent(positionResultId, type, datetime, activations, newPositionResultEventId: GetIndexValue<LsssPositionResultEvent>(true));
 
             //add it 
             if (conditions.AddToDbContext)
@@ -1341,7 +1343,7 @@ namespace GALMEZA.LSSS.Database.Context
             //validate conditions
             conditions = conditions ?? DbAddConditions.DefaultConditions;
 
-            LsssTemperature temperature = new LsssTemperature(nest, port, value, dateTime, id: GetIndexValue<LsssTemperature>(true));
+            LsssTemperature temperature = new LsssTemperature(nest, port, value, dateTime, newTemperatureId: GetIndexValue<LsssTemperature>(true));
 
             if (conditions.AddToDbContext)
             {
@@ -1398,7 +1400,7 @@ namespace GALMEZA.LSSS.Database.Context
 
             // The record is built from its own type and details and, with default conditions,
             // added to the context.
-            LsssGenericEvent temperature = new LsssGenericEvent(type, dateTime, details, id: GetIndexValue<LsssGenericEvent>(true));
+            LsssGenericEvent temperature = new LsssGenericEvent(type, dateTime, details, newEventId: GetIndexValue<LsssGenericEvent>(true));
 
             if (conditions.AddToDbContext)
             {

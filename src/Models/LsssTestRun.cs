@@ -105,6 +105,11 @@ namespace GALMEZA.LSSS.Database.Models
             //NOTE: we don't copy position results for now!
         }
 
+        public void SetInProgressStatus()
+        {
+            this.Status = LsssTestRunStatus.Testing;
+        }
+
         public void SetStoppedStatus()
         {
             this.Status = LsssTestRunStatus.Stopped;

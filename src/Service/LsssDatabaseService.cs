@@ -96,7 +96,7 @@ namespace GALMEZA.LSSS.Database.Service
 
             // The index value is taken before the entity is tracked; when AddToDbContext is false
             // the model is returned detached and the caller is responsible for adding it.
-            var result = new LsssModel(name, comments, GetIndexValue<LsssModel>());
+            var result = new LsssModel(name, LsssRotationType.Clockwise, 0, comments, GetIndexValue<LsssModel>());
 
             if (conditions.AddToDbContext)
             {
@@ -167,7 +167,7 @@ namespace GALMEZA.LSSS.Database.Service
                 throw new InvalidOperationException($"Model with name '{name}' already exists");
             }
 
-            model.Update(name, comments: comments);
+            model.Update(name, model.RotationType, model.DebounceTime, comments);
 
             return model;
         }
@@ -189,7 +189,7 @@ namespace GALMEZA.LSSS.Database.Service
                 throw new InvalidOperationException($"Model with name '{name}' already exists");
             }
 
-            response.Update(name, comments: comments);
+            response.Update(name, response.RotationType, response.DebounceTime, comments);
 
             return response;
         }
