@@ -16,7 +16,7 @@ public abstract class TestDatabase
         Options = new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(connection.ConnectionString).Options;
         using var context = NewContext();
         context.Database.EnsureDeleted();
-        context.Database.EnsureCreated();
+        context.Database.Migrate();
     }
 
     protected DbContextOptions<LsssDbContext> Options { get; }
