@@ -63,6 +63,8 @@ namespace GALMEZA.LSSS.Database.Context
 
             //Register index types to DB context base
             RegisterIndexTypes(indexTypes);
+
+            Configuration = new DbConfigurationManager(this);
         }
 
         #region Public Properties

@@ -168,6 +168,7 @@ namespace GALMEZA.LSSS.Database.Service
             }
 
             model.Update(name, model.RotationType, model.DebounceTime, comments);
+            Entry(model).DetectChanges();
 
             return model;
         }
@@ -190,6 +191,7 @@ namespace GALMEZA.LSSS.Database.Service
             }
 
             response.Update(name, response.RotationType, response.DebounceTime, comments);
+            Entry(response).DetectChanges();
 
             return response;
         }
@@ -257,8 +259,7 @@ namespace GALMEZA.LSSS.Database.Service
                 throw new InvalidOperationException($"User with name '{name}' already exists");
             }
 
-            // The index value here is requested for the model type, not the user type.
-            var user = new LsssUser(name, password, level, GetIndexValue<LsssModel>());
+            var user = new LsssUser(name, password, level, GetIndexValue<LsssUser>());
 
             if (conditions.AddToDbContext)
             {
@@ -316,6 +317,7 @@ namespace GALMEZA.LSSS.Database.Service
             }
 
             user.Update(name, password, level);
+            Entry(user).DetectChanges();
 
             return user;
         }
