@@ -26,6 +26,8 @@ namespace GALMEZA.LSSS.Database.Service
                             CREATE TABLE IF NOT EXISTS `lsss`.`models` (
                               `id` INT NOT NULL AUTO_INCREMENT,
                               `name` VARCHAR(128) NOT NULL,
+                              `rotation_type` TINYINT(1) NOT NULL,
+                              `debounce_time` INT(2) NOT NULL,
                               `comments` VARCHAR(200) NULL,
                               PRIMARY KEY (`id`),
                               UNIQUE INDEX `Name_UNIQUE` (`name` ASC))
