@@ -28,8 +28,16 @@ public static class SQLUtilities
         using Process process = Process.Start(startInfo);
         Task<string> output = process.StandardOutput.ReadToEndAsync();
         Task<string> error = process.StandardError.ReadToEndAsync();
-        process.StandardInput.Write(query);
-        process.StandardInput.Close();
+        try
+        {
+            process.StandardInput.Write(query);
+            process.StandardInput.Close();
+        }
+        catch (IOException)
+        {
+            // The client quit before reading the whole script: its exit code and error tell why.
+        }
+
         process.WaitForExit();
 
         if (process.ExitCode != 0)
