@@ -57,10 +57,7 @@ public class MigrationTests
         Assert.Empty(sink.Warnings);
 
         using var context = new LsssDbContext(new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(TestDatabase.SettingConnectionString()).Options);
-        var tables = context.Database
-            .SqlQuery<string>($"SELECT table_name AS Value FROM information_schema.tables WHERE table_schema = {databaseName}")
-            .ToList();
-        Assert.Equal(["__efmigrationshistory", "events", "models", "position_result", "position_result_event", "temperatures", "test_run", "users"], tables.Select(x => x.ToLowerInvariant()).Order());
+        Assert.Equal(["__efmigrationshistory", "events", "models", "position_result", "position_result_event", "temperatures", "test_run", "users"], TestDatabase.TableNames(context, databaseName));
         Assert.Single(context.Database.GetAppliedMigrations(), x => x.EndsWith("_InitialCreate"));
     }
 

@@ -41,10 +41,7 @@ public class SchemaRunnerTests : IDisposable
 
         using (var context = NewContext())
         {
-            var tables = context.Database
-                .SqlQuery<string>($"SELECT table_name AS Value FROM information_schema.tables WHERE table_schema = {LsssDbContext.SchemaName}")
-                .ToList();
-            Assert.Equal(["events", "models", "position_result", "position_result_event", "temperatures", "test_run", "users"], tables.Order());
+            Assert.Equal(["events", "models", "position_result", "position_result_event", "temperatures", "test_run", "users"], TestDatabase.TableNames(context, LsssDbContext.SchemaName));
             await context.CreateModelAsync("Switch A", LsssRotationType.CounterClockwise, 30, "runner");
             context.SaveChanges();
         }

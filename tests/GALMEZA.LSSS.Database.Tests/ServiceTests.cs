@@ -82,7 +82,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void TestRunLifecycleIsSaved()
+    public async Task TestRunLifecycleIsSaved()
     {
         int passedId, failedId;
         using (var service = NewService())
@@ -90,7 +90,7 @@ public class ServiceTests
             passedId = service.CreateTestRun(TestRunTests.InitialData(Start), 3).Id;
             failedId = service.CreateTestRun(TestRunTests.InitialData(Start), 2).Id;
             service.SaveChanges();
-            service.SetTestRunStatusAsStoppedAsync(passedId).Wait();
+            await service.SetTestRunStatusAsStoppedAsync(passedId);
             service.SaveChanges();
         }
 

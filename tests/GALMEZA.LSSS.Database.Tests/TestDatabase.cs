@@ -23,6 +23,17 @@ public abstract class TestDatabase
 
     protected LsssDbContext NewContext() => new(Options);
 
+    /// <summary>
+    /// Names of the tables of <paramref name="schema"/>, in order and in lower case.
+    /// </summary>
+    public static List<string> TableNames(LsssDbContext context, string schema) =>
+        context.Database
+            .SqlQuery<string>($"SELECT table_name AS Value FROM information_schema.tables WHERE table_schema = {schema}")
+            .AsEnumerable()
+            .Select(x => x.ToLowerInvariant())
+            .Order()
+            .ToList();
+
     public static string SettingConnectionString() =>
         Environment.GetEnvironmentVariable("LSSSDatabaseService")
         ?? throw new InvalidOperationException("Run the tests through tools/with-mariadb.sh, which sets LSSSDatabaseService");
