@@ -21,7 +21,7 @@ public class SettingDatabase
     public static string Drop()
     {
         string connectionString = TestDatabase.SettingConnectionString();
-        using var context = new LsssDbContext(new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(connectionString).Options);
+        using var context = TestDatabase.ContextOn(connectionString);
         context.Database.EnsureDeleted();
         return new MySqlConnectionStringBuilder(connectionString).Database;
     }
@@ -56,7 +56,7 @@ public class MigrationTests
         LsssDbContext.ApplyPendingMigrations();
         Assert.Empty(sink.Warnings);
 
-        using var context = new LsssDbContext(new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(TestDatabase.SettingConnectionString()).Options);
+        using var context = TestDatabase.ContextOn(TestDatabase.SettingConnectionString());
         Assert.Equal(["__efmigrationshistory", "events", "models", "position_result", "position_result_event", "temperatures", "test_run", "users"], TestDatabase.TableNames(context, databaseName));
         Assert.Single(context.Database.GetAppliedMigrations(), x => x.EndsWith("_InitialCreate"));
     }

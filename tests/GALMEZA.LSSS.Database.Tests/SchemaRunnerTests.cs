@@ -16,7 +16,7 @@ public class SchemaRunnerTests : IDisposable
 
     public void Dispose() => NewContext().Database.EnsureDeleted();
 
-    private LsssDbContext NewContext() => new(new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(connection.ConnectionString).Options);
+    private LsssDbContext NewContext() => TestDatabase.ContextOn(connection.ConnectionString);
 
     public static TheoryData<string> Runners => ["Runner", "Service"];
 

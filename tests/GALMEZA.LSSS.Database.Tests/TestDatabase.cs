@@ -13,15 +13,21 @@ public abstract class TestDatabase
     protected TestDatabase(string databaseName)
     {
         var connection = new MySqlConnectionStringBuilder(SettingConnectionString()) { Database = databaseName };
-        Options = new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(connection.ConnectionString).Options;
+        connectionString = connection.ConnectionString;
         using var context = NewContext();
         context.Database.EnsureDeleted();
         context.Database.Migrate();
     }
 
-    protected DbContextOptions<LsssDbContext> Options { get; }
+    private readonly string connectionString;
 
-    protected LsssDbContext NewContext() => new(Options);
+    protected LsssDbContext NewContext() => ContextOn(connectionString);
+
+    /// <summary>
+    /// A context on the database of <paramref name="connectionString"/>.
+    /// </summary>
+    public static LsssDbContext ContextOn(string connectionString) =>
+        new(new DbContextOptionsBuilder<LsssDbContext>().UseMySQL(connectionString).Options);
 
     /// <summary>
     /// Names of the tables of <paramref name="schema"/>, in order and in lower case.
