@@ -729,7 +729,7 @@ namespace GALMEZA.LSSS.Database.Context
             if (positionsToAdd != null)
             {
                 // With null, the run is created with no position results.
-                AddNestPositionResults(testRun, positionsToAdd.Value);
+                AddNestPositionResults(testRun, positionsToAdd.Value, conditions);
             }
 
             if (conditions.AddToDbContext)
@@ -740,7 +740,7 @@ namespace GALMEZA.LSSS.Database.Context
             return testRun;
         }
 
-        private void AddNestPositionResults(LsssTestRun testRun, int positionsToAdd)
+        private void AddNestPositionResults(LsssTestRun testRun, int positionsToAdd, DbAddConditions conditions)
         {
             // Only the upper bound is checked. A value of zero or less creates no positions.
             // Example: 4 creates positions 0, 1, 2 and 3.
@@ -753,9 +753,9 @@ namespace GALMEZA.LSSS.Database.Context
 
             for (var position = 0; position < positionsToAdd; position++)
             {
-                // Each result is attached to the run's collection and, under default conditions,
-                // added to the context, whatever conditions the run itself used.
-                _ = CreatePositionResult(testRun, position);
+                // Each result is attached to the run's collection and added to the context only
+                // when the run itself is.
+                _ = CreatePositionResult(testRun, position, conditions);
             }
 
         }
@@ -1452,8 +1452,8 @@ namespace GALMEZA.LSSS.Database.Context
         {
             try
             {
-                // Migration failures are logged and swallowed, so startup goes on against whatever
-                // schema is in place. The loop runs only after all migrations have been applied,
+                // Migration failures are logged and thrown on, so startup does not go on against a
+                // schema that is behind. The loop runs only after all migrations have been applied,
                 // so one warning is written per applied migration.
                 foreach (var pendingMigration in ApplyPendingMigrationsBase())
                 {
@@ -1463,6 +1463,7 @@ namespace GALMEZA.LSSS.Database.Context
             catch (Exception ex)
             {
                 Log.Error(ex, "Could not run LSSS database migrations");
+                throw;
             }
         }
 

@@ -3,6 +3,7 @@ using GALMEZA.CommonModels.Interfaces;
 using Microsoft.EntityFrameworkCore;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Security.Cryptography;
 
 namespace GALMEZA.LSSS.Database.Models
 {
@@ -10,6 +11,10 @@ namespace GALMEZA.LSSS.Database.Models
     [Index("Name",Name = "Name_UNIQUE",IsUnique =true)]
     public class LsssUser : IKeyData, INameData, ICloneable
     {
+        private const string HashPrefix = "pbkdf2$";
+        private const int HashIterations = 100000;
+        private const int HashSize = 32;
+
         [Key]
         [Column("id", TypeName = "int(11)")]
         public int Id { get; set; }
@@ -41,7 +46,7 @@ namespace GALMEZA.LSSS.Database.Models
 
             this.Id = newUserId;
             this.Name = name;
-            this.Password = password;
+            this.Password = HashPassword(password);
             this.Level = level;
         }
 
@@ -58,13 +63,32 @@ namespace GALMEZA.LSSS.Database.Models
         public void Update(string name, string password, WorkerUserLevel level)
         {
             this.Name = name;
-            this.Password = password;
+            this.Password = password is null ? null : HashPassword(password);
             this.Level = level;
         }
 
         public bool Authenticate(string password)
         {
-            return string.Equals(this.Password,password);
+            // A row written before passwords were hashed holds the password itself.
+            if (this.Password is null || !this.Password.StartsWith(HashPrefix, StringComparison.Ordinal))
+            {
+                return string.Equals(this.Password,password);
+            }
+
+            string[] parts = this.Password.Split('$');
+            return password is not null && CryptographicOperations.FixedTimeEquals(
+                Rfc2898DeriveBytes.Pbkdf2(password, Convert.FromBase64String(parts[1]), HashIterations, HashAlgorithmName.SHA256, HashSize),
+                Convert.FromBase64String(parts[2]));
+        }
+
+        /// <summary>
+        /// Stored form of a password: a random salt and the PBKDF2 hash of the password with it.
+        /// </summary>
+        private static string HashPassword(string password)
+        {
+            byte[] salt = RandomNumberGenerator.GetBytes(16);
+            byte[] hash = Rfc2898DeriveBytes.Pbkdf2(password, salt, HashIterations, HashAlgorithmName.SHA256, HashSize);
+            return $"{HashPrefix}{Convert.ToBase64String(salt)}${Convert.ToBase64String(hash)}";
         }
 
         public object Clone()

@@ -369,9 +369,8 @@ namespace GALMEZA.LSSS.Database.Service
             if (positionsToAdd != null)
             {
                 // Positions are created and linked before the run is added to the context; each
-                // position result is tracked on its own according to its default conditions, not
-                // the conditions passed here.
-                AddNestPositionResults(testRun, positionsToAdd.Value);
+                // position result is added to the context only when the run is.
+                AddNestPositionResults(testRun, positionsToAdd.Value, conditions);
             }
 
             if (conditions.AddToDbContext)
@@ -387,7 +386,7 @@ namespace GALMEZA.LSSS.Database.Service
         /// adds nothing, and only the upper bound is checked. Each call starts again at 0, so
         /// calling it twice on one run creates duplicate positions.
         /// </summary>
-        public void AddNestPositionResults(LsssTestRun testRun, int positionsToAdd)
+        public void AddNestPositionResults(LsssTestRun testRun, int positionsToAdd, DbAddConditions? conditions = null)
         {
             if (positionsToAdd > LsssPositionResult.MaxPositionsPerNest)
             {
@@ -396,7 +395,7 @@ namespace GALMEZA.LSSS.Database.Service
 
             for (int i = 0; i < positionsToAdd; i++)
             {
-                CreatePositionResult(testRun, i);
+                CreatePositionResult(testRun, i, conditions);
             }
         }
 
@@ -797,8 +796,8 @@ namespace GALMEZA.LSSS.Database.Service
         #region Database Management
 
         /// <summary>
-        /// Failures are logged and swallowed, so startup continues against a schema that may still
-        /// be behind; callers cannot tell from this method whether migration succeeded.
+        /// Failures are logged and thrown on, so startup does not continue against a schema that may
+        /// still be behind.
         /// </summary>
         public static void ApplyPendingMigrations()
         {
@@ -816,6 +815,7 @@ namespace GALMEZA.LSSS.Database.Service
             catch (Exception ex)
             {
                 Log.Error(ex, "Could not run LSSS database migrations");
+                throw;
             }
         }
 

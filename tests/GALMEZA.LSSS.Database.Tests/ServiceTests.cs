@@ -77,7 +77,7 @@ public class ServiceTests
 
         using var reader = NewService();
         Assert.True(reader.GetUserById(id, out LsssUser user));
-        Assert.Equal(("manager", "changed", WorkerUserLevel.SuperAdministrator), (user.Name, user.Password, user.Level));
+        Assert.Equal(("manager", true, WorkerUserLevel.SuperAdministrator), (user.Name, user.Authenticate("changed"), user.Level));
         Assert.Equal(1, reader.GetUsersCount());
     }
 

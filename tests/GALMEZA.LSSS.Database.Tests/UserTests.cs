@@ -1,5 +1,6 @@
 using GALMEZA.CommonModels;
 using GALMEZA.LSSS.Database.Context;
+using GALMEZA.LSSS.Database.Models;
 
 namespace GALMEZA.LSSS.Database.Tests;
 
@@ -12,6 +13,8 @@ public class UserTests() : TestDatabase("lsss_test_users")
         {
             await context.CreateUserAsync("operator", "secret", WorkerUserLevel.Administrator);
             await Assert.ThrowsAsync<ArgumentException>(() => context.CreateUserAsync("other", "", WorkerUserLevel.Administrator));
+            // A row written before passwords were hashed holds the password itself.
+            context.Users.Add(new LsssUser { Id = 100, Name = "legacy", Password = "old", Level = WorkerUserLevel.Administrator });
             context.SaveChanges();
         }
 
@@ -19,6 +22,9 @@ public class UserTests() : TestDatabase("lsss_test_users")
         Assert.Equal(WorkerUserLevel.Administrator, (await reader.AuthenticateAsync("operator", "secret")).Level);
         Assert.Null(await reader.AuthenticateAsync("operator", "wrong"));
         Assert.Null(await reader.AuthenticateAsync("nobody", "secret"));
+        Assert.DoesNotContain("secret", (await reader.GetUserByNameAsync("operator")).Password);
+        Assert.NotNull(await reader.AuthenticateAsync("legacy", "old"));
+        Assert.Null(await reader.AuthenticateAsync("legacy", "wrong"));
     }
 
     [Fact]
