@@ -978,12 +978,12 @@ namespace GALMEZA.LSSS.Database.Context
         /// <summary>
         /// Delete a <see cref="LsssTestRun"/> by its id
         /// </summary>
-        /// <param name="modelId">test run id</param>
+        /// <param name="testRunId">test run id</param>
         /// <returns>true if was deleted</returns>
-        public async Task<bool> DeleteTestRunByIdAsync(int modelId)
+        public async Task<bool> DeleteTestRunByIdAsync(int testRunId)
         {
             //find it
-            var testRun = await TestRuns.FindAsync(modelId);
+            var testRun = await TestRuns.FindAsync(testRunId);
 
             //validate
             if (testRun == null)

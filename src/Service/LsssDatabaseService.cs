@@ -492,12 +492,9 @@ namespace GALMEZA.LSSS.Database.Service
             TestRuns.Remove(testRun);
         }
 
-        /// <summary>
-        /// The parameter is a test run id despite its name.
-        /// </summary>
-        public bool DeleteTestRunById(int modelId)
+        public bool DeleteTestRunById(int testRunId)
         {
-            var item = TestRuns.Find(modelId);
+            var item = TestRuns.Find(testRunId);
             if (item == null)
             {
                 return false;

@@ -644,13 +644,13 @@ public interface ILsssDbContext : IBasicContext, IDisposable
     /// <summary>
     /// Delete an LSSS Test Run.
     /// </summary>
-    /// <param name="modelId">
+    /// <param name="testRunId">
     /// The Id of the Test Run to delete.
     /// </param>
     /// <returns>
     /// Whether the Test Run existed and was succesfully deleted.
     /// </returns>
-    public Task<bool> DeleteTestRunByIdAsync(int modelId);
+    public Task<bool> DeleteTestRunByIdAsync(int testRunId);
 
     /// <summary>
     /// Delete all LSSS Test Runs.

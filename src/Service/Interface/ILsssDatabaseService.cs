@@ -110,10 +110,7 @@ public interface ILsssDatabaseService : IBasicContext, IDisposable
         
     void DeleteTestRun(LsssTestRun testRun);
 
-    /// <summary>
-    /// The parameter takes a test run id despite its name.
-    /// </summary>
-    bool DeleteTestRunById(int modelId);
+    bool DeleteTestRunById(int testRunId);
 
     void DeleteAllTestRuns();
 
