@@ -32,7 +32,7 @@ namespace GALMEZA.LSSS.Database.Context
         /// account on the next run, and the account under the old name stays in the table.
         /// </summary>
         private const string GalmezaAdminUsername = "Service Admin";
-        private const string GalmezaAdminPasssword = "<SUPER_ADMIN_PASSWORD>";
+        private const string GalmezaAdminPassword = "<SUPER_ADMIN_PASSWORD>";
         private const string AdminUsername = "admin";
         private const string AdminPassword = "admin";
 
@@ -673,7 +673,7 @@ namespace GALMEZA.LSSS.Database.Context
         public async Task<LsssUserResult> CreateDefaultUsersAsync()
         {
             var adminUser = await GetOrCreateDefaultUserAsync(AdminUsername, AdminPassword, WorkerUserLevel.Administrator);
-            var galmezaAdminUser = await GetOrCreateDefaultUserAsync(GalmezaAdminUsername, GalmezaAdminPasssword, WorkerUserLevel.SuperAdministrator);
+            var galmezaAdminUser = await GetOrCreateDefaultUserAsync(GalmezaAdminUsername, GalmezaAdminPassword, WorkerUserLevel.SuperAdministrator);
 
             // Either member can be null when creating that default account failed.
             return new LsssUserResult(adminUser, galmezaAdminUser);
@@ -1402,14 +1402,14 @@ namespace GALMEZA.LSSS.Database.Context
 
             // The record is built from its own type and details and, with default conditions,
             // added to the context.
-            LsssGenericEvent temperature = new LsssGenericEvent(type, dateTime, details, newEventId: GetIndexValue<LsssGenericEvent>(true));
+            LsssGenericEvent genericEvent = new LsssGenericEvent(type, dateTime, details, newEventId: GetIndexValue<LsssGenericEvent>(true));
 
             if (conditions.AddToDbContext)
             {
-                GenericEvents.Add(temperature);
+                GenericEvents.Add(genericEvent);
             }
 
-            return temperature;
+            return genericEvent;
         }
 
         /// <summary>

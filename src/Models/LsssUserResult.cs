@@ -2,10 +2,10 @@ namespace GALMEZA.LSSS.Database.Models
 {
     public class LsssUserResult
     {
-        public LsssUserResult(LsssUser adminUser, LsssUser galmeZaAdminUser)
+        public LsssUserResult(LsssUser adminUser, LsssUser galmezaAdminUser)
         {
             AdminUser = adminUser;
-            GALMEZAAdminUser = galmeZaAdminUser;
+            GALMEZAAdminUser = galmezaAdminUser;
         }
 
         public LsssUser AdminUser { get; set; }
