@@ -41,7 +41,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newEventId is null ? basedOn.Id : newEventId ?? default;
+            this.Id = newEventId ?? basedOn.Id;
             this.Type = basedOn.Type;
             this.Datetime = basedOn.Datetime;
             this.Details = basedOn.Details;

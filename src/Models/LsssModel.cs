@@ -52,7 +52,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newIdx is null ? basedOn.Id : newIdx ?? default;
+            this.Id = newIdx ?? basedOn.Id;
             this.Name = basedOn.Name;
             this.RotationType = basedOn.RotationType;
             this.DebounceTime = basedOn.DebounceTime;

@@ -85,7 +85,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newId is null ? basedOn.Id : newId ?? default;
+            this.Id = newId ?? basedOn.Id;
             this.TestRunId = basedOn.TestRunId;
             this.Position = basedOn.Position;
             this.Success = basedOn.Success;

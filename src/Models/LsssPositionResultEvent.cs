@@ -54,7 +54,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newId is null ? basedOn.Id : newId ?? default;
+            this.Id = newId ?? basedOn.Id;
             this.PositionResultId = basedOn.PositionResultId;
             this.Type = basedOn.Type;
             this.Datetime = basedOn.Datetime;

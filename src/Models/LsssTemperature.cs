@@ -49,7 +49,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newTemperatureId is null ? basedOn.Id : newTemperatureId ?? default;
+            this.Id = newTemperatureId ?? basedOn.Id;
             this.Nest = basedOn.Nest;
             this.Port = basedOn.Port;
             this.Value = basedOn.Value;

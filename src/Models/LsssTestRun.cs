@@ -88,7 +88,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newId is null ? basedOn.Id : newId ?? default;
+            this.Id = newId ?? basedOn.Id;
             this.Model = basedOn.Model;
             this.User = basedOn.User;
             this.Nest = basedOn.Nest;

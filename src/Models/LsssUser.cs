@@ -54,7 +54,7 @@ namespace GALMEZA.LSSS.Database.Models
         {
             ArgumentNullException.ThrowIfNull(basedOn, nameof(basedOn));
 
-            this.Id = newId is null ? basedOn.Id : newId ?? default;
+            this.Id = newId ?? basedOn.Id;
             this.Name = basedOn.Name;
             this.Password = basedOn.Password;
             this.Level = basedOn.Level;
