@@ -116,7 +116,7 @@ namespace GALMEZA.LSSS.Database.Service
         {
             // Connects without selecting a database, because the lsss schema may not exist yet;
             // the script selects it itself after creating it.
-            GALMEZA.Databases.Backup.SQLUtilities.RunMySqlProcessNoDb(username, password, SchemaQuery, true, externalExePath);
+            SQLUtilities.RunMySqlProcessNoDb(username, password, SchemaQuery, true, externalExePath);
         }
     }
 }

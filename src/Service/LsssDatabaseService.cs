@@ -800,9 +800,7 @@ namespace GALMEZA.LSSS.Database.Service
         {
             try
             {
-                var appliedMigrations = ApplyPendingMigrationsBase();
-
-                foreach (string appliedMigration in appliedMigrations)
+                foreach (string appliedMigration in ApplyPendingMigrationsBase())
                 {
                     // Logged at warning level so every schema change stands out in the log, one
                     // entry per applied migration.
