@@ -77,7 +77,7 @@ namespace GALMEZA.LSSS.Database.Models
 
             string[] parts = this.Password.Split('$');
             return password is not null && CryptographicOperations.FixedTimeEquals(
-                Rfc2898DeriveBytes.Pbkdf2(password, Convert.FromBase64String(parts[1]), HashIterations, HashAlgorithmName.SHA256, HashSize),
+                DeriveHash(password, Convert.FromBase64String(parts[1])),
                 Convert.FromBase64String(parts[2]));
         }
 
@@ -87,8 +87,12 @@ namespace GALMEZA.LSSS.Database.Models
         private static string HashPassword(string password)
         {
             byte[] salt = RandomNumberGenerator.GetBytes(16);
-            byte[] hash = Rfc2898DeriveBytes.Pbkdf2(password, salt, HashIterations, HashAlgorithmName.SHA256, HashSize);
-            return $"{HashPrefix}{Convert.ToBase64String(salt)}${Convert.ToBase64String(hash)}";
+            return $"{HashPrefix}{Convert.ToBase64String(salt)}${Convert.ToBase64String(DeriveHash(password, salt))}";
+        }
+
+        private static byte[] DeriveHash(string password, byte[] salt)
+        {
+            return Rfc2898DeriveBytes.Pbkdf2(password, salt, HashIterations, HashAlgorithmName.SHA256, HashSize);
         }
 
         public object Clone()
